@@ -1,0 +1,7 @@
+namespace WebClientExample
+{
+    public partial class TemplateRequirements
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}
