@@ -26,7 +26,7 @@ namespace DocFactoryLibrary
         public virtual void TemplateToDocument(string TemplateFilePath, string SaveDirectoryPath, string FileName)
         {
 	        if(FileName != "")
-                this.ProcessXMLDocument(TemplateFilePath, SaveDirectoryPath, FileName);
+                this.ProcessXMLDocument(TemplateFilePath, ToSafeDirectoryPath(SaveDirectoryPath), FileName);
             else
                 throw new Exception("You must provide a valid filename.");
         }
@@ -162,7 +162,7 @@ namespace DocFactoryLibrary
             if(FileName == "")
                 FileName = DateTime.Now.ToFileTime().ToString();
 
-            XmlTextWriter w = new XmlTextWriter(SaveDirectoryPath+FileName+ ".xml ", null);
+            XmlTextWriter w = new XmlTextWriter(SaveDirectoryPath+FileName+ ".xml", null);
             docOut.WriteTo(w);
             w.Flush();
             w.Close();

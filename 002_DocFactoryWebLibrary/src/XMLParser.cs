@@ -63,7 +63,7 @@ namespace DocFactoryWebLibrary
 
             string strFilename = Path.GetRandomFileName();
             // No encoding is given, so the writer uses its default UTF-8.
-            XmlTextWriter writer = new XmlTextWriter(TempPath + strFilename + ".xml " , null);
+            XmlTextWriter writer = new XmlTextWriter(TempPath + strFilename + ".xml" , null);
             xmlDoc.WriteTo(writer);
             writer.Flush();
             writer.Close();

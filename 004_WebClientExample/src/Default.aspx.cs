@@ -35,7 +35,7 @@ namespace WebClientExample
             if (blnIsTemplate_Posted && !blnIsTemplate_OfValidSize)
             {
                 pnlError.Visible = true;
-                lblErrorMessage.Text = "The maximum size of a template is 512kb.";
+                lblErrorMessage.Text = "The maximum size of a template is 50kb.";
             }
 
             if (blnIsTemplate_Posted && blnIsTemplate_Okay && blnIsTemplate_OfValidSize)
@@ -111,9 +111,10 @@ namespace WebClientExample
                         //Clean up
                         System.IO.File.Delete(mstrFileName);
                     }
-                    else
+                    else if (!pnlError.Visible)
                     {
-                        //else the user has not uploaded a template
+                        //else the user has not uploaded a template (a too large one keeps its
+                        // own message from Page_Load)
                         pnlError.Visible = true;
                         lblErrorMessage.Text = "You must either select one of the existing " +
                             "templates or upload your own.";

@@ -63,10 +63,14 @@ namespace WinClientExample
 			if (((mstrTemplateFilePath != null) && (mstrTemplateFilePath != "")) && (mstrSavePath != null) && (mstrSavePath != ""))
 			{
 				mPars = new WinTemplateParser();
-				xmlFile = "";
-				// xmlFile is filled in by the parser through ref; the Word conversion below
-				// derives its target name from it, so it must run after this call.
-				mPars.OpenFromTemplate(mstrTemplateFilePath, mstrSavePath, ref xmlFile);
+				xmlFile = txtFileName.Text + ".xml";
+				// A typed name is used as it is; otherwise xmlFile is filled in by the parser
+				// through out. The Word conversion below derives its target name from it, so it
+				// must run after this call.
+				if (txtFileName.Text != "")
+					mPars.OpenFromTemplate(mstrTemplateFilePath, mstrSavePath, txtFileName.Text);
+				else
+					mPars.OpenFromTemplate(mstrTemplateFilePath, mstrSavePath, out xmlFile);
 				if (chkOpenWord.Checked)
 					// convert XML Document to MS Word Document
 					XmlDocumentConverter.ConvertXMLToDoc(mstrSavePath, xmlFile, xmlFile.Replace("xml", "doc"), true);
