@@ -72,8 +72,8 @@ namespace DocFactoryLibrary
                         if (enclosingNode == null)
                         {
                             enclosingNode = node;
-                            // Climbs past the enclosing w:t and w:r so new paragraphs are appended
-                            // to the first ancestor that is neither, usually the original w:p.
+                            // Climbs past the enclosing w:t and w:r to the first ancestor that is
+                            // neither, usually the original w:p; new paragraphs follow it in order.
                             do{
                                 if (node.ParentNode != null)
                                     enclosingNode = enclosingNode.ParentNode;
@@ -83,6 +83,7 @@ namespace DocFactoryLibrary
                                     break;
                                 }
                             }while(enclosingNode.Name == "w:t" || enclosingNode.Name == "w:r");
+                            lastaddednode = enclosingNode;
 
                         }
                         
@@ -100,7 +101,7 @@ namespace DocFactoryLibrary
                         text.InnerText = SubText;
 
                         if(enclosingNode != null)
-                            enclosingNode.AppendChild(paragraph);
+                            enclosingNode.ParentNode.InsertAfter(paragraph, lastaddednode);
                             else node.AppendChild(paragraph);
                         lastaddednode = paragraph;
                     }
@@ -200,14 +201,13 @@ namespace DocFactoryLibrary
                         {
                             DateTime DateValue = (DateTime)Value;
                             // Keys are "<<" + the upper-cased column name + ">>", matching the
-                            // upper-cased lookup in HashTableReplace. Dictionary.Add throws on a
-                            // key that already exists, so a second row or a repeated column name
-                            // in any result set throws.
-                            Values.Add(String.Format("<<{0}>>", ValuesData.GetName(i).ToUpper()), DateValue.ToShortDateString());
+                            // upper-cased lookup in HashTableReplace. A later row or a repeated
+                            // column name in any result set overwrites the earlier value.
+                            Values[String.Format("<<{0}>>", ValuesData.GetName(i).ToUpper())] = DateValue.ToShortDateString();
                         }
                         else
                         {
-                            Values.Add(String.Format("<<{0}>>", ValuesData.GetName(i).ToUpper()), Value.ToString());
+                            Values[String.Format("<<{0}>>", ValuesData.GetName(i).ToUpper())] = Value.ToString();
                         }
                     }
                 }

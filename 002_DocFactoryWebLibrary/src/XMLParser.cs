@@ -3,16 +3,17 @@ using System.Collections.Generic;
 using System.Xml;
 using System.IO;
 using System.Text.RegularExpressions;
+using System.Threading;
 
 namespace DocFactoryWebLibrary
 {
     /// <summary>
-    /// Replaces placeholder tags in WordprocessingML 2003 templates using one static lookup table
-    /// shared by every caller.
+    /// Replaces placeholder tags in WordprocessingML 2003 templates using a static lookup table
+    /// kept for each thread, so concurrent requests do not share values.
     /// </summary>
     public class XMLParser
     {
-        private static Dictionary<string, string> Values = new Dictionary<string, string>();
+        private static ThreadLocal<Dictionary<string, string>> Values = new ThreadLocal<Dictionary<string, string>>(() => new Dictionary<string, string>());
         public static string ReadXmlDocument(string TemplateFilePath, string TempPath)
         {
             XmlDocument xmlDoc = new XmlDocument();
@@ -81,23 +82,23 @@ namespace DocFactoryWebLibrary
         {
             string strReplaceValue = "TagButNoMatch";
             // Keys must include the angle brackets and be uppercase, such as "<<TITLE>>".
-            if (Values.ContainsKey(m.Value.ToUpper()))
-                strReplaceValue = Values[m.Value.ToUpper()];
+            if (Values.Value.ContainsKey(m.Value.ToUpper()))
+                strReplaceValue = Values.Value[m.Value.ToUpper()];
             return strReplaceValue;
         }
 
         public static void MergeData (Dictionary<string, string> objInput)
         {
             // Replaces the table rather than copying it, so later edits to objInput show up here.
-            Values = objInput;
+            Values.Value = objInput;
         }
 
         public static bool PopulateData()
         {
             bool blnFlag = false;
-            Values.Add("<<ROBIN>>" , "GIMPY gimp gimp boy");
-            Values.Add("<<TITLE>>" , "TITLE_TAG");
-            Values.Add("<<REF>>" , "TITLE_TAG_GIMP");
+            Values.Value.Add("<<ROBIN>>" , "GIMPY gimp gimp boy");
+            Values.Value.Add("<<TITLE>>" , "TITLE_TAG");
+            Values.Value.Add("<<REF>>" , "TITLE_TAG_GIMP");
 
             blnFlag = true;
             return blnFlag;

@@ -36,6 +36,8 @@ namespace DocFactoryWinLibrary
 
             catch (Exception)
             {
+                // Word is still hidden when opening fails, so it is quit before rethrowing.
+                app.Quit(ref wdDoNotSaveChanges, ref missing, ref missing);
                 throw;
             }
         }
@@ -55,6 +57,7 @@ namespace DocFactoryWinLibrary
                 object oArg = 0;
                 object oVisible = true;
                 object oArg2 = 0;
+                object oFormat = WdSaveFormat.wdFormatDocument;
                 object OSourcePath = BaseDIRPath + XmlDocFilename;
                 object OTargetPath = BaseDIRPath + DocFileName;
 
@@ -74,9 +77,9 @@ namespace DocFactoryWinLibrary
                     doc.Activate();
                 }
 
-                // Only the target path is set, so the document goes into the same directory as the
-                // source file.
-                doc.SaveAs(ref OTargetPath, ref missing, ref oArg2,
+                // The target is in the same directory as the source file, saved in Word's .doc
+                // format.
+                doc.SaveAs(ref OTargetPath, ref oFormat, ref oArg2,
                         ref missing, ref missing, ref missing, ref missing, ref missing,
                         ref missing, ref missing, ref missing, ref missing, ref missing,
                         ref missing, ref missing, ref missing);
@@ -90,8 +93,8 @@ namespace DocFactoryWinLibrary
             finally
             {
                 // This runs even when opening or saving throws, so no hidden Word process is left
-                // behind unless the caller asked to keep Word open.
-                if (!LeaveWordOpen)
+                // behind; Word stays only when the caller asked to keep it open and it was shown.
+                if (!LeaveWordOpen || !app.Visible)
                     app.Quit(ref wdDoNotSaveChanges, ref missing, ref missing);
             }
         }

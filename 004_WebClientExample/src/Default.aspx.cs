@@ -107,9 +107,6 @@ namespace WebClientExample
                         //Template is one of the user's own
                         oParser.TemplateToRandomDocument(mstrFileName,
                             Request.PhysicalApplicationPath + "TempDocs\\", out strNewDocFileName);
-
-                        //Clean up
-                        System.IO.File.Delete(mstrFileName);
                     }
                     else if (!pnlError.Visible)
                     {
@@ -138,6 +135,9 @@ namespace WebClientExample
             }
             finally
             {
+                //Clean up, also when a sample template was chosen or the parser threw
+                if (mstrFileName != null)
+                    System.IO.File.Delete(mstrFileName);
                 oParser = null;
             }
 

@@ -71,9 +71,8 @@ namespace WinClientExample
 					mPars.OpenFromTemplate(mstrTemplateFilePath, mstrSavePath, txtFileName.Text);
 				else
 					mPars.OpenFromTemplate(mstrTemplateFilePath, mstrSavePath, out xmlFile);
-				if (chkOpenWord.Checked)
-					// convert XML Document to MS Word Document
-					XmlDocumentConverter.ConvertXMLToDoc(mstrSavePath, xmlFile, xmlFile.Replace("xml", "doc"), true);
+				// convert XML Document to MS Word Document
+				XmlDocumentConverter.ConvertXMLToDoc(mstrSavePath, xmlFile, xmlFile.Replace("xml", "doc"), chkOpenWord.Checked);
 			}
 			else
 			{

@@ -6,6 +6,11 @@ using System.IO;
 
 namespace Microsoft.Office.Interop.Word
 {
+    public enum WdSaveFormat
+    {
+        wdFormatDocument = 0
+    }
+
     public class Application
     {
         private readonly Documents mobjDocuments = new Documents();

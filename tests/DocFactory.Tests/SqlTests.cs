@@ -11,7 +11,7 @@ namespace DocFactory.Tests
     public class SqlTests
     {
         [Fact]
-        public void PopulateTagsFillsATemplateFromEveryResultSet()
+        public void PopulateTagsFillsATemplateFromEveryResultSetAndTheLastRow()
         {
             string strFolder = TestFiles.NewFolder();
             string strDatabase = Path.Combine(strFolder, "data.db");
@@ -19,7 +19,8 @@ namespace DocFactory.Tests
             {
                 objDb.Open();
                 new SqliteCommand("CREATE TABLE Person (Name TEXT, Born DATETIME, Note TEXT); CREATE TABLE Place (Town TEXT)", objDb).ExecuteNonQuery();
-                SqliteCommand objInsert = new SqliteCommand("INSERT INTO Person VALUES (@Name, @Born, @Note); INSERT INTO Place VALUES (@Town)", objDb);
+                SqliteCommand objInsert = new SqliteCommand("INSERT INTO Person (Name) VALUES (@Earlier); INSERT INTO Person VALUES (@Name, @Born, @Note); INSERT INTO Place VALUES (@Town)", objDb);
+                objInsert.Parameters.AddWithValue("@Earlier", "Bea");
                 objInsert.Parameters.AddWithValue("@Name", "Ann");
                 objInsert.Parameters.AddWithValue("@Born", new DateTime(2001, 2, 3));
                 objInsert.Parameters.AddWithValue("@Note", DBNull.Value);

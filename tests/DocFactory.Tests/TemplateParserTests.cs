@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Xml;
 using DocFactoryLibrary;
 using Xunit;
 
@@ -23,6 +25,9 @@ namespace DocFactory.Tests
             Assert.EndsWith(".xml", strFileName);
             Assert.Equal(new[] { "To: Ann", "Subject: ", "", "Hello", "", "", "line one", "line two", "Yours, Bob (TagButNoMatch)" },
                 TestFiles.Texts(Path.Combine(strFolder, strFileName)));
+            XmlDocument objDoc = new XmlDocument();
+            objDoc.Load(Path.Combine(strFolder, strFileName));
+            Assert.All(objDoc.GetElementsByTagName("w:p").Cast<XmlNode>(), n => Assert.Equal("w:body", n.ParentNode.Name));
         }
 
         [Fact]

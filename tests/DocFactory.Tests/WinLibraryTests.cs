@@ -28,7 +28,7 @@ namespace DocFactory.Tests
         }
 
         [Fact]
-        public void GenerateOnTheFormUsesTheTypedFileNameElseATimeBasedOne()
+        public void GenerateOnTheFormUsesTheTypedFileNameElseATimeBasedOneAndAlwaysWritesTheDoc()
         {
             string strFolder = TestFiles.NewFolder();
             frmMain objForm = new frmMain();
@@ -43,6 +43,7 @@ namespace DocFactory.Tests
             Assert.True(File.Exists(Path.Combine(strFolder, "report.doc")));
 
             txtFileName.Text = "";
+            ((CheckBox)typeof(frmMain).GetField("chkOpenWord", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(objForm)).Checked = false;
             Invoke(objForm, "butGenerate_Click");
             Assert.Equal(4, Directory.GetFiles(strFolder).Length);
         }

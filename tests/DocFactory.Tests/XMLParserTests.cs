@@ -1,11 +1,12 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using DocFactoryWebLibrary;
 using Xunit;
 
 namespace DocFactory.Tests
 {
-    // XMLParser keeps one static table, so its tests stay in this one class and run in turn.
+    // XMLParser keeps one static table a thread, so its tests stay in this one class and run in turn.
     public class XMLParserTests
     {
         [Fact]
@@ -32,6 +33,22 @@ namespace DocFactory.Tests
 
             Assert.Equal(new[] { "To: Ann", "Subject: ", "", "Hello", "", "x", "Yours, TagButNoMatch (TagButNoMatch)" },
                 TestFiles.Texts(Path.Combine(strFolder, strFileName)));
+        }
+
+        [Fact]
+        public void AnotherThreadsMergeDataDoesNotReachThisThread()
+        {
+            string strFolder = TestFiles.NewFolder();
+            string strTemplate = TestFiles.WriteTemplate(strFolder, "<w:p><w:r><w:t>&lt;&lt;TITLE&gt;&gt;</w:t></w:r></w:p>");
+            XMLParser.MergeData(new Dictionary<string, string> { { "<<TITLE>>", "Mine" } });
+            Thread objOther = new Thread(() => {
+                XMLParser.MergeData(new Dictionary<string, string> { { "<<TITLE>>", "Theirs" } });
+                XMLParser.ReadXmlDocument(strTemplate, strFolder + "\\");
+            });
+            objOther.Start();
+            objOther.Join();
+
+            Assert.Equal(new[] { "Mine" }, TestFiles.Texts(Path.Combine(strFolder, XMLParser.ReadXmlDocument(strTemplate, strFolder + "\\"))));
         }
     }
 }
