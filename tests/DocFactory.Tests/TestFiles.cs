@@ -23,7 +23,7 @@ namespace DocFactory.Tests
 
         public static string SampleTemplate
         {
-            get { return Path.Combine(Root, "004_WebClientExample", "SampleTemplates", "Template1.xml"); }
+            get { return Path.Combine(Root, "WebClientExample", "SampleTemplates", "Template1.xml"); }
         }
 
         public static string NewFolder()

@@ -14,7 +14,7 @@ namespace DocFactory.Tests
         public async Task DefaultPageMakesADocumentFromTheSampleAndRefusesAMissingOrLargeUpload()
         {
             int intPort = TestFiles.FreePort();
-            Process objSite = Process.Start("bash", string.Format("\"{0}\" {1}", Path.Combine(TestFiles.Root, "004_WebClientExample", "start.sh"), intPort));
+            Process objSite = Process.Start("bash", string.Format("\"{0}\" {1}", Path.Combine(TestFiles.Root, "WebClientExample", "start.sh"), intPort));
             try
             {
                 HttpClient objClient = new HttpClient { BaseAddress = new System.Uri("http://127.0.0.1:" + intPort + "/") };

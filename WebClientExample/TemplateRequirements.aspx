@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="src/TemplateRequirements.aspx.cs" Inherits="WebClientExample.TemplateRequirements" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="TemplateRequirements.aspx.cs" Inherits="WebClientExample.TemplateRequirements" %>
 <!DOCTYPE html>
 <html>
 <head><title>Template requirements</title></head>
