@@ -40,8 +40,7 @@ namespace DocFactoryLibrary
             string Result = "";
             // Needs a node before StartTag and one after it; the second part means Count >=
             // StartTag + 2. Otherwise the result is "", which callers treat as no match.
-            bool State = (StartTag - 1) >= 0 && !(nodes.Count < StartTag + 2);
-            if (State)
+            if ((StartTag - 1) >= 0 && !(nodes.Count < StartTag + 2))
                 if ((nodes[StartTag - 1].InnerText == "<<") && (nodes[StartTag + 1].InnerText == ">>"))
                 {
                     Result = String.Format("{0}{1}{2}", nodes[StartTag - 1].InnerText, nodes[StartTag].InnerText, nodes[StartTag + 1].InnerText);
@@ -92,7 +91,7 @@ namespace DocFactoryLibrary
                         XmlElement paragraph = doc.CreateElement("w:p","http://schemas.microsoft.com/office/word/2003/wordml");
                         paragraph.Prefix = "w";
                         XmlElement run = doc.CreateElement("w:r","http://schemas.microsoft.com/office/word/2003/wordml");
-                        paragraph.Prefix = "w";
+                        run.Prefix = "w";
                         XmlElement text = doc.CreateElement("w:t","http://schemas.microsoft.com/office/word/2003/wordml");
                         text.Prefix = "w";
 

@@ -15,8 +15,6 @@ namespace DocFactoryWinLibrary
             Word.Application app = new Word.Application();
             try
             {
-                object oReadOnly = false;
-                object oArg = 0;
                 object oVisible = true;
                 object oArg2 = 0;
                 // No separator is inserted here, so BaseDIRPath must already end with a backslash.
@@ -53,8 +51,6 @@ namespace DocFactoryWinLibrary
             Word.Application app = new Word.Application();
             try
             {
-                object oReadOnly = false;
-                object oArg = 0;
                 object oVisible = true;
                 object oArg2 = 0;
                 object oFormat = WdSaveFormat.wdFormatDocument;
